@@ -20,7 +20,7 @@ namespace UnityEngine
       var methods = typeof(StandInEngine).Assembly.GetTypes()
         .SelectMany((x) => x.GetMethods(flags))
         .Where((x) => x.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute)));
-      foreach (var method in methods.ToArray())
+      foreach (var method in methods)
       {
         method.Invoke(null, null);
       }

@@ -138,7 +138,6 @@ namespace UnityEngine
   [AttributeUsage(AttributeTargets.Method)]
   public class RuntimeInitializeOnLoadMethodAttribute : Attribute
   {
-    public RuntimeInitializeOnLoadMethodAttribute() { }
     public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { }
   }
 
