@@ -34,10 +34,10 @@ namespace Solsavex.Ryoseqs
     {
       // The filter drops events from tasks that are not current, so a stale task cannot advance
       // the sequence.
-      task.StartEvent.Where(_ => task.Equals(this.task.Get()))
+      task.StartEvent.Where(_ => ReferenceEquals(task, this.task.Get()))
         .Subscribe(_ => TaskStartHandler(task));
 
-      task.FinishEvent.Where(_ => task.Equals(this.task.Get()))
+      task.FinishEvent.Where(_ => ReferenceEquals(task, this.task.Get()))
         .Subscribe(_ => TaskFinishHandler());
 
       tasks.Add(task);

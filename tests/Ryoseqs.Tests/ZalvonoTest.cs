@@ -133,6 +133,15 @@ namespace Solsavex.Ryoseqs.Tests
       zalvono.MoveNext();
       zalvono.MoveNext();
       Assert.Equal(new[] { "1", "2", "completed", "1", "2", "completed" }, log);
+
+      // A wait that was running when the sequence was reset finishes late.
+      Action finish = null;
+      var waiting = zalvono.Create().AddWait(new SequenceWaitCommand((x) => finish = x));
+      zalvono.Set(waiting);
+      zalvono.MoveNext();
+      zalvono.Reset(waiting);
+      finish();
+      Assert.False(zalvono.IsCompleted());
     }
 
     [Theory]
