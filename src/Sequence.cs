@@ -80,14 +80,14 @@ namespace Solsavex.Ryoseqs
     {
       // Rebuilds tasks through the copy constructor, keeping ids but getting fresh subjects and a
       // cleared killed flag.
-      var kTasks = tasks;
+      var oldTasks = tasks;
       tasks = new();
       // Cleared so AddTask makes the first rebuilt task current again.
       task.Set(null);
 
-      foreach (var kTask in kTasks)
+      foreach (var oldTask in oldTasks)
       {
-        AddTask(new(kTask));
+        AddTask(new(oldTask));
       }
       // onCompleteList is kept, so completion callbacks fire again on the next run.
       isCompleted = false;

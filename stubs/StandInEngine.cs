@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: the engine's own part that the jobs need, for the example and the
+// Stand-in for Unity's engine: the engine's own part that the library needs, for the example and the
 // tests. Start calls the [RuntimeInitializeOnLoadMethod] methods once; RunFrame sets Time and
 // calls the current player loop's update delegates in order.
 using System.Linq;
