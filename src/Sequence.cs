@@ -120,35 +120,35 @@ namespace Solsavex.Ryoseqs
 
     public ISequence Add(SequenceCommand command)
     {
-      var nTask = new Task(
+      var newTask = new Task(
         command.handler,
         automaticStart: false,
         automaticFinish: true
       );
-      AddTask(nTask);
+      AddTask(newTask);
       return this;
     }
 
     public ISequence AddWait(SequenceWaitCommand command)
     {
-      var nTask = new Task(
+      var newTask = new Task(
         command.handler,
         automaticStart: false,
         automaticFinish: false
       );
-      AddTask(nTask);
+      AddTask(newTask);
       return this;
     }
 
     public ISequence AddWhile(SequenceWhileCommand command)
     {
-      var nTask = new Task(
+      var newTask = new Task(
         command.handler,
         automaticStart: false,
         automaticFinish: false,
         startOnce: false
       );
-      AddTask(nTask);
+      AddTask(newTask);
       return this;
     }
 
@@ -159,12 +159,12 @@ namespace Solsavex.Ryoseqs
       {
         connectPrevSequence = true;
       }
-      var nTask = new Task(
+      var newTask = new Task(
         command.handler,
         automaticStart: true,
         automaticFinish: true
       );
-      AddTask(nTask);
+      AddTask(newTask);
       return this;
     }
 
@@ -174,12 +174,12 @@ namespace Solsavex.Ryoseqs
       {
         connectPrevSequence = true;
       }
-      var nTask = new Task(
+      var newTask = new Task(
         command.handler,
         automaticStart: true,
         automaticFinish: false
       );
-      AddTask(nTask);
+      AddTask(newTask);
       return this;
     }
 
@@ -189,13 +189,13 @@ namespace Solsavex.Ryoseqs
       {
         connectPrevSequence = true;
       }
-      var nTask = new Task(
+      var newTask = new Task(
         command.handler,
         automaticStart: true,
         automaticFinish: false,
         startOnce: false
       );
-      AddTask(nTask);
+      AddTask(newTask);
       return this;
     }
 
